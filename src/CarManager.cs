@@ -162,8 +162,7 @@ public class CarManager : MonoBehaviour {
 		int rocketLauncherCount = 0;
 
 		// Launchers fire in list order. Reloading ones raise WEAPON_RELOADING and do not count
-		// toward a cap. Reaching either cap breaks the whole loop, so no later launcher of any
-		// type fires in this call.
+		// toward a cap. A launcher whose type reached its cap is skipped; other types still fire.
 		foreach (WeaponLauncher launcher in weaponLaunchers) {
 			
 			if (launcher.Reloading) {
@@ -173,14 +172,14 @@ public class CarManager : MonoBehaviour {
 			
 			if (launcher.weaponType == WeaponLauncher.WEAPON_TYPE.MACHINEGUN) {
 				if (machineGunCount >= CarManager.MaxSimultaneousMachineGunFire) {
-					break;
+					continue;
 				}
 
 				machineGunCount++;
 			}
 			else if (launcher.weaponType == WeaponLauncher.WEAPON_TYPE.ROCKETLAUNCHER) {
 				if (rocketLauncherCount >= CarManager.MaxSimultaneousRocketFire) {
-					break;
+					continue;
 				}
 				
 				rocketLauncherCount++;
@@ -212,7 +211,7 @@ public class CarManager : MonoBehaviour {
 				continue;
 			}
 
-			float lag = Mathf.Min(0f, launcher.ShootingLag - boostTime);
+			float lag = Mathf.Max(0f, launcher.ShootingLag - boostTime);
 			launcher.ShootWithLag(lag);	
 			
 			machineGunCount++;
@@ -240,7 +239,7 @@ public class CarManager : MonoBehaviour {
 				continue;
 			}
 
-			float lag = Mathf.Min(0f, launcher.ShootingLag - boostTime);
+			float lag = Mathf.Max(0f, launcher.ShootingLag - boostTime);
 			launcher.ShootWithLag(lag);	
 			
 			rocketLauncherCount++;

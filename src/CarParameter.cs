@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using SimpleJSON;
 
 /// <summary>
 /// Stats record for one car design. The *Int properties give truncated integer views of the float

@@ -53,7 +53,7 @@ public class CarTemplate : MonoBehaviour
 
 	public bool IsValid ()
 	{
-		return true;
+		return resource != null;
 	}
 	
 	void Awake ()

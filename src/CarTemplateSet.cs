@@ -15,6 +15,12 @@ public class CarTemplateSet : MonoBehaviour
 		return list.Where (c => c.name == name).First ();
 	}
 
+	public List<CarTemplate> List {
+		get {
+			return list;
+		}
+	}
+
 	public List<CarTemplate> GetAll ()
 	{
 		return list;

@@ -54,6 +54,8 @@ public class GameCentersManager : MonoSingleton<GameCentersManager>
     public void Disconnect()
     {
         localPlayerInfo = null;
+        isInit = false;
+        isAuthenticated = false;
         SA_Singleton<GooglePlayConnection>.Instance.Disconnect();
     }
 

@@ -28,7 +28,9 @@ public class InAppPurchaseHelper {
     }
 
     public static void LoadProducts() {
-        
+        if (!isInit)
+            return;
+        SA_Singleton<AndroidInAppPurchaseManager>.instance.retrieveProducDetails();
     }
 
     public static void Buy(string sku) {

@@ -221,6 +221,13 @@ public class MultiplayManager : MonoSingleton<MultiplayManager>
 
 	public	void																ExitLobby()
 	{
+		// Leaves the room being matched and clears the status texts.
+		if( GooglePlayRTM.HasInstance )
+		{
+			GooglePlayRTM.instance.LeaveRoom();
+		}
+
+		Reset();
 	}
 
 	public	void																LeaveRoom( )
@@ -673,7 +680,7 @@ public class MultiplayManager : MonoSingleton<MultiplayManager>
 	}
 		
 	/// <summary>
-	/// Reports the peer as disconnected but leaves it in the list and does not change IsConnected.
+	/// Marks the peer as disconnected and reports it, leaving it in the list.
 	/// </summary>
 	private 	void 																OnPeerLeft(string[] peerIds)
 	{
@@ -684,6 +691,7 @@ public class MultiplayManager : MonoSingleton<MultiplayManager>
 			GameCentersManager.PlayerInfo pInfo = FindParticipantByParticipantId( idx );
 			if( pInfo != null )
 			{
+				pInfo.IsConnected = false;
 				OnParticipantStateChanged( pInfo, false );
 			}
 		}

@@ -37,7 +37,7 @@ public class SmoothFollower {
 		// example, 0.02 / 0.1 gives 0.2.
 		float timeFac = Mathf.Min(1.0f, deltaTime / this.smoothingTime);
 		this.velocity = this.velocity * (1.0f - timeFac) + (this.targetPosition + velocityTargetEst * this.prediction - this.position) * timeFac;
-		this.position += this.velocity * Time.deltaTime;
+		this.position += this.velocity * deltaTime;
 
 		return this.position;
 	}

@@ -92,8 +92,8 @@ public class UIAlertManager : MonoSingleton<UIAlertManager>
     // 예, 아니오 버튼, 취소 버튼과 함께 경고창 생성
     public void Create(string body, System.Action yesAction, System.Action noAction, bool cancelable)
     {
-        // Must be set before MakeAlertPanel, which reads it to toggle the cancel button; the other
-        // overloads keep whatever value was last set here.
+        // Must be set before MakeAlertPanel, which reads it to toggle the cancel button and then
+        // clears it for the other overloads.
         isCancelable = cancelable;
         MakeAlertPanel(body);
         callback = yesAction;
@@ -163,6 +163,7 @@ public class UIAlertManager : MonoSingleton<UIAlertManager>
         {
             panelComponent.cancelButton.gameObject.SetActive(false);
         }
+        isCancelable = false;
     }
 
     /// <summary>

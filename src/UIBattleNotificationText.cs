@@ -27,8 +27,8 @@ public class UIBattleNotificationText : MonoInstance<UIBattleNotificationText>
 
     public void Notify(string message, float time = 2f)
     {
-        // Earlier coroutines are not stopped, so an older message's timer can clear a newer
-        // message early.
+        // Stops the older message's timer, so it cannot clear the newer message early.
+        StopAllCoroutines();
         StartCoroutine(_Notify(message, time));
     }
 

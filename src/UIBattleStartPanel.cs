@@ -29,9 +29,8 @@ public class UIBattleStartPanel : MonoInstance<UIBattleStartPanel>
 	    if (isCounting)
         {
             elapsedTime += Time.deltaTime;
-            // Adds one so the display counts down before reaching zero. Example: with 3 s and 0.4
-            // s elapsed, 3.6 shows "4".
-            countDownText.text = (countDownTime - elapsedTime + 1).ToString("0");
+            // Rounds the time left up, so 3 s counts 3, 2, 1. Example: 0.4 s elapsed shows "3".
+            countDownText.text = Mathf.CeilToInt(countDownTime - elapsedTime).ToString();
 	        // Completion fires before Hide, so OnHidden runs after the completion listeners.
 	        if (elapsedTime >= countDownTime)
 	        {
