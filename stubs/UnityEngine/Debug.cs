@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine: the log (one line each to the console).
+using System;
+
+namespace UnityEngine {
+	public static class Debug {
+		public static void Log(object message) { Console.Out.WriteLine(message ?? "Null"); }
+		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
+		public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }
+		public static void LogException(Exception e) { Console.Out.WriteLine("Error: " + e.GetType().FullName + ": " + e.Message); }
+	}
+}

@@ -1,0 +1,17 @@
+// Stand-in for the Unity engine: keyboard input (keys are pressed by the host through EngineHost.PressKey).
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public static class Input {
+		internal static readonly HashSet<KeyCode> s_Pressed = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>();
+
+		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
+	}
+
+	public enum KeyCode {
+		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		UpArrow = 273, DownArrow, RightArrow, LeftArrow
+	}
+}
