@@ -6,6 +6,5 @@ namespace UnityEngine {
 		public static void Log(object message) { Console.Out.WriteLine(message ?? "Null"); }
 		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }
-		public static void LogException(Exception e) { Console.Out.WriteLine("Error: " + e.GetType().FullName + ": " + e.Message); }
 	}
 }

@@ -150,15 +150,13 @@ namespace UnityEngine {
 		// Built-in names keep their layers; any other name gets the next free user layer from 8 on.
 		public static int NameToLayer(string layerName) {
 			if (string.IsNullOrEmpty(layerName)) return -1;
-			lock (layers) {
-				int layer;
-				if (!layers.TryGetValue(layerName, out layer)) {
-					for (layer = 8; layers.ContainsValue(layer); layer++) { }
-					if (layer > 31) return -1;
-					layers[layerName] = layer;
-				}
-				return layer;
+			int layer;
+			if (!layers.TryGetValue(layerName, out layer)) {
+				for (layer = 8; layers.ContainsValue(layer); layer++) { }
+				if (layer > 31) return -1;
+				layers[layerName] = layer;
 			}
+			return layer;
 		}
 	}
 

@@ -60,7 +60,6 @@ namespace UnityEngine {
 		}
 
 		public int childCount { get { return m_Children.Count; } }
-		public Transform GetChild(int index) { return m_Children[index]; }
 		// The direct children (a copy, so the loop may change them).
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 		public void SetAsLastSibling() {

@@ -4,15 +4,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine {
 	// A request that runs on a task; a coroutine that yields it resumes when isDone.
-	public class WWW : IDisposable {
+	public class WWW {
 		static readonly HttpClient client = new HttpClient();
 
-		readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
 		volatile bool m_Done;
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
@@ -56,7 +54,7 @@ namespace UnityEngine {
 
 		async Task Send(HttpRequestMessage request) {
 			try {
-				using (HttpResponseMessage response = await client.SendAsync(request, m_Cancel.Token)) {
+				using (HttpResponseMessage response = await client.SendAsync(request)) {
 					var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 					foreach (var h in response.Headers) headers[h.Key] = string.Join(", ", h.Value);
 					foreach (var h in response.Content.Headers) headers[h.Key] = string.Join(", ", h.Value);
@@ -72,8 +70,6 @@ namespace UnityEngine {
 				m_Done = true;
 			}
 		}
-
-		public void Dispose() { m_Cancel.Cancel(); }
 	}
 
 	// Form fields for a POST: url-encoded, or multipart once binary data is added.
