@@ -29,10 +29,12 @@ public class DamageManager : MonoBehaviour {
 		isSetup = true;
 	}
 
+	// The defense of the car's block nearest the point is taken off the damage.
 	public void ApplyDamageAtPoint (float damage, Vector3 point) {
 		if (IsDead) {
 			return;
 		}
+		damage = Mathf.Max (0f, damage - GetComponent<CarManager>().GetDefenseAt (point));
 		HP = Mathf.Max (0f, HP - damage);
 		if (HP <= 0f) {
 			IsDead = true;

@@ -34,8 +34,8 @@ public class CarTests {
 	}
 
 	// A host delivering a hit on the other car's body to `from`.
-	static void Hit (GameObject from, GameObject to, float speed) {
-		from.SendMessage ("OnCollisionEnter", new Collision (to.GetComponentsInChildren<BoxCollider> ()[0], new Vector3 (0f, 0f, speed), new ContactPoint (to.transform.position, Vector3.up)));
+	static void Hit (GameObject from, GameObject to, float speed, Vector3? point = null) {
+		from.SendMessage ("OnCollisionEnter", new Collision (to.GetComponentsInChildren<BoxCollider> ()[0], new Vector3 (0f, 0f, speed), new ContactPoint (point ?? to.transform.position, Vector3.up)));
 	}
 
 	// Start limits thrust by mass (710 of the blocks' 1200); Brake sets the per-wheel brake torque thrust/4*1.5, motor off.
@@ -258,19 +258,21 @@ public class CarTests {
 		}
 	}
 
-	// Ramming: floor(min(speed, 20) * mass / 1000) to the opposing side; slow hits and own side ignored; DEAD raised once.
+	// Ramming: floor(min(speed, 20) * mass / 1000), less the hit block's defense, to the opposing side; slow hits and own side ignored; DEAD raised once.
 	[Fact]
 	public void RammingDamagesAndKills () {
 		GameObject player = Scene.MakeCar (), enemy = Scene.MakeCar (false), other = Scene.MakeCar ();
 		DamageManager enemyHp = enemy.GetComponent<DamageManager> (), playerHp = player.GetComponent<DamageManager> ();
 		List<CarManager.StatusEvent> events = Events (enemy);
 		Hit (player, enemy, 30f);
-		Assert.Equal (106f, enemyHp.HP);
+		Assert.Equal (108f, enemyHp.HP);
+		Hit (player, enemy, 30f, enemy.GetComponent<CarManager> ().WeaponLaunchers[0].transform.position);
+		Assert.Equal (94f, enemyHp.HP);
 		Hit (player, enemy, 4f);
 		Hit (other, player, 30f);
-		Assert.Equal ((106f, 120f), (enemyHp.HP, playerHp.HP));
+		Assert.Equal ((94f, 120f), (enemyHp.HP, playerHp.HP));
 		Hit (enemy, player, 10f);
-		Assert.Equal (113f, playerHp.HP);
+		Assert.Equal (115f, playerHp.HP);
 		for (int i = 0; i < 10; i++) {
 			Hit (player, enemy, 30f);
 		}

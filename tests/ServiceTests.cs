@@ -51,6 +51,22 @@ public class ServiceTests {
 		Assert.True (gc.LocalPlayerInfo.IsConnected);
 	}
 
+	// The plug-in services outlive a level load: the board keeps the best score and the player stays signed in.
+	[Fact]
+	public void ServicesOutliveLevelLoad () {
+		GameCentersManager gc = GameCentersManager.Instance;
+		EngineHost.Step ();
+		gc.Init ();
+		gc.SubmitScore (1200, "board");
+		gc.SubmitScore (900, "board");
+		Application.LoadLevel ("Garage");
+		EngineHost.Step ();
+		long score = 0;
+		gc.LoadCurrentPlayerScore ("board", s => score = s);
+		Assert.Equal (1200, score);
+		Assert.NotNull (GooglePlayManager.Instance.player);
+	}
+
 	// Hits reach the GoogleAnalyticsV4 beside the tracker; a second tracker destroys itself; none reach it once the tracker is gone.
 	[Fact]
 	public void Analytics () {

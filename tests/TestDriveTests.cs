@@ -57,7 +57,7 @@ public class TestDriveTests {
 		EngineHost.Step (50);
 		Assert.True (car.CurrentForwardSpeed > 5f);
 		Assert.Equal ((car.CurrentForwardSpeed * 1.25f).ToString ("0.0") + " km/h", info.playerSpeedText.text);
-		Assert.Equal (0.75f, bar.value);
+		Assert.Equal (92f / 120f, bar.value, 5);
 		Transform center = car.GetComponent<CarManager> ().centerOfCar;
 		Assert.Same (center, orbit.target);
 		Assert.Equal (orbit.distance, Vector3.Distance (camera.transform.position, center.position), 3);

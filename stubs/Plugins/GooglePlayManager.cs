@@ -43,7 +43,7 @@ public class GPLeaderBoard {
 		this.id = id;
 	}
 
-	// The local player's last submitted score (0 when none), whatever the span and collection.
+	// The local player's best submitted score (0 when none), whatever the span and collection.
 	public GPScore GetCurrentPlayerScore(GPBoardTimeSpan timeSpan, GPCollectionType collection) {
 		return new GPScore(score);
 	}
@@ -72,7 +72,8 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager> {
 	}
 
 	public void SubmitScoreById(string leaderboardId, long score) {
-		GetLeaderBoard(leaderboardId).score = score;
+		GPLeaderBoard board = GetLeaderBoard(leaderboardId);
+		board.score = Math.Max(board.score, score);
 		Debug.Log("GooglePlayManager: score " + score + " to " + leaderboardId);
 	}
 

@@ -1,13 +1,15 @@
 // Stand-in for the plug-ins' singleton bases (Stan's Assets SA_Singleton and ISN_Singleton).
 using UnityEngine;
 
-// Finds the live T in the scene, else makes it on a new GameObject named after T.
+// Finds the live T in the scene, else makes it on a new GameObject named after T, kept through level loads.
 static class SingletonLookup {
 	public static T Get<T>(ref T cached) where T : MonoBehaviour {
 		if (cached == null) {
 			cached = Object.FindObjectOfType<T>();
-			if (cached == null)
+			if (cached == null) {
 				cached = new GameObject(typeof(T).Name).AddComponent<T>();
+				Object.DontDestroyOnLoad(cached);
+			}
 		}
 		return cached;
 	}
