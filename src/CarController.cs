@@ -771,8 +771,8 @@ public class CarController : MonoBehaviour
         // Terrain and a CarManager. MovePosition and MoveRotation land on the next physics step.
         float posteTer = Terrain.activeTerrain.SampleHeight(pos);
         float forwardP = Terrain.activeTerrain.SampleHeight(pos + new Vector3(0f, 0f, maxZ));
-        float backP = Terrain.activeTerrain.SampleHeight(pos + new Vector3(0f, 0f, minZ));
-        float leftP = Terrain.activeTerrain.SampleHeight(pos + new Vector3(minX, 0f, 0f));
+        float backP = Terrain.activeTerrain.SampleHeight(pos + new Vector3(0f, 0f, -minZ));
+        float leftP = Terrain.activeTerrain.SampleHeight(pos + new Vector3(-minX, 0f, 0f));
         float rightP = Terrain.activeTerrain.SampleHeight(pos + new Vector3(maxX, 0f, 0f));
         float terrainHAtPos = Mathf.Max(new float[]{posteTer, forwardP, backP, leftP, rightP});
 		float y = -c.heightUnder+terrainHAtPos;

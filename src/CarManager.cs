@@ -80,6 +80,8 @@ public class CarManager : MonoBehaviour {
 		if (carController) {
 			carController.Flipped -= HandleCarFlipped;
 		}
+		// The next Update subscribes again.
+		isSetup = false;
 	}
 
 	// Use this for initialization

@@ -53,7 +53,7 @@ public class GameCentersManager : MonoSingleton<GameCentersManager>
 
     public void Disconnect()
     {
-        localPlayerInfo = null;
+        localPlayerInfo = new PlayerInfo();
         isInit = false;
         isAuthenticated = false;
         SA_Singleton<GooglePlayConnection>.Instance.Disconnect();

@@ -255,7 +255,7 @@ public class MultiplayManager : MonoSingleton<MultiplayManager>
 		GooglePlayRTM.instance.SendDataToPlayers( 
 			bytes, 
 			GP_RTM_PackageType.RELIABLE, 
-			participants.Select( p => p.PlayerId ).ToArray() );
+			participants.Select( p => p.ParticipantId ).ToArray() );
 		}
 	}
 	
@@ -274,7 +274,7 @@ public class MultiplayManager : MonoSingleton<MultiplayManager>
 			GooglePlayRTM.instance.SendDataToPlayers( 
 				bytes, 
 				GP_RTM_PackageType.UNRELIABLE, 
-				participants.Select( p => p.PlayerId ).ToArray() );
+				participants.Select( p => p.ParticipantId ).ToArray() );
 		}
 	}
 	

@@ -55,10 +55,10 @@ public class TryRunController : MonoBehaviour {
 			playerCarController = playerCar.GetComponent<CarController>();
 			
 			artifact.SetActive(false);
+			
+			// Must run after assembly because it places playerCar.
+			ResetCar ();
 		}
-		
-		// Must run after assembly because it places playerCar.
-		ResetCar ();
 		
 		step = STEP.READY;
 	}
@@ -83,8 +83,11 @@ public class TryRunController : MonoBehaviour {
 		// those runs for one frame only, while INBATTLE repeats every frame.
 		switch (step) {
 		case STEP.READY:
-			SetupCamera();
-			SetupHealthBar();
+			// Without an Artifact there is no player car to follow.
+			if (playerCar != null) {
+				SetupCamera();
+				SetupHealthBar();
+			}
 			
 			step = STEP.START;
 			break;

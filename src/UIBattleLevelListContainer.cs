@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -24,6 +25,11 @@ public class UIBattleLevelListContainer : MonoInstance<UIBattleLevelListContaine
         DisableExcept(activeIndex);
     }
 
+    void OnEnable ()
+    {
+        UIBattleLevelItemPanel.Clicked += HandleLevelItemClicked;
+    }
+
 	void OnDisable ()
     {
         // Unsubscribes from the static event so a disabled container does not keep receiving
@@ -31,15 +37,15 @@ public class UIBattleLevelListContainer : MonoInstance<UIBattleLevelListContaine
         UIBattleLevelItemPanel.Clicked -= HandleLevelItemClicked;
 	}
 
-    void Start()
+    IEnumerator Start()
     {
-        UIBattleLevelItemPanel.Clicked += HandleLevelItemClicked;
+        // Waits a frame, so that the panels' Start has built their items whatever the order.
+        yield return null;
 
         // 처음 패널 진입 시 첫번재 미션을 1단계로 설정
         var levelListPanel = levelPanels[activeIndex];
         UIBattleLevelListPanel listPanel = levelListPanel.GetComponent<UIBattleLevelListPanel>();
-        // Selects level 1 of the first list. This relies on that panel's Start having already
-        // built its items; if not, the index throws.
+        // Selects level 1 of the first list.
         listPanel.SelectItem(1);
         OnLevelListChanged(listPanel);
     }

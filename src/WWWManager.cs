@@ -83,8 +83,9 @@ public class WWWManager : MonoSingleton<WWWManager>
             {
                 // The cache always holds JPG bytes, whatever the source format was, so any alpha
                 // is dropped.
-                File.WriteAllBytes(fileName, www.texture.EncodeToJPG());
-                callback(www.texture);
+                Texture2D texture = www.texture;
+                File.WriteAllBytes(fileName, texture.EncodeToJPG());
+                callback(texture);
             }
         }
     }
@@ -268,10 +269,10 @@ public class WWWManager : MonoSingleton<WWWManager>
 
     public bool IsStatusCodeSuccess(WWW www)
     {
-
-        // Throws when there is no "status" header. Only the exact string "200" counts, so any
-        // other 2xx is false.
-        if (www.responseHeaders["status"] == "200")
+        string status;
+        // "STATUS" holds the status line, e.g. "HTTP/1.1 200 OK"; a request with no answer has
+        // none. Only code 200 counts, so any other 2xx is false.
+        if (www.responseHeaders.TryGetValue("STATUS", out status) && status.Split(' ')[1] == "200")
         {
             return true;
         }

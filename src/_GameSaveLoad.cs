@@ -219,6 +219,7 @@ public class _GameSaveLoad : MonoSingleton<_GameSaveLoad>
         RenderTexture.active = null;
 
         DestroyImmediate(rt);
+        DestroyImmediate(tex);
 
         string path = GetCarThumbnailPath();
         File.WriteAllBytes(path, bytes);

@@ -28,6 +28,8 @@ public class LevelListTests {
 		// Level 1 of Campaign/Tier1 won, as the battle scene saves it.
 		PlayerPrefs.SetInt ("BattleResult_Campaign_Tier1_1", 1);
 		RectTransform root = UiTests.Make<RectTransform> ("Levels", null, false);
+		// The container is added first, so its Start runs before the lists have built their items.
+		box = root.gameObject.AddComponent<UIBattleLevelListContainer> ();
 		foreach (BattleSceneConfig.Tier tier in new[] { BattleSceneConfig.Tier.Tier1, BattleSceneConfig.Tier.Tier2 }) {
 			RectTransform panel = UiTests.Make<RectTransform> ("List" + tier, root);
 			UIBattleLevelListPanel list = panel.gameObject.AddComponent<UIBattleLevelListPanel> ();
@@ -36,11 +38,10 @@ public class LevelListTests {
 			list.tier = tier;
 			panels.Add (panel);
 		}
-		box = root.gameObject.AddComponent<UIBattleLevelListContainer> ();
 		box.levelPanels = panels;
 		box.sceneNameText = UiTests.Make<Text> ("Title");
 		root.gameObject.SetActive (true);
-		EngineHost.Step ();
+		EngineHost.Step (2);
 	}
 
 	UIBattleLevelItemPanel[] Items (int panel) {

@@ -44,9 +44,12 @@ public class MultiplayTests {
 		GooglePlayRTM rtm = GooglePlayRTM.instance;
 		mm.SendReliableData (new MultiplayMessageProtocol.DataFormat (new MultiplayMessageBodyTypeString ("go")), mm.CurrentParticipants);
 		mm.SendUnreliableDataToAll (new byte[] { 1, 2 });
+		mm.SendUnreliableData (new byte[] { 4 }, mm.CurrentParticipants);
 		GooglePlayRTM.SentPackage one = rtm.SentPackages[0], all = rtm.SentPackages[1];
 		Assert.Equal (GP_RTM_PackageType.RELIABLE, one.type);
-		Assert.Equal (new[] { "opponent-1" }, one.recipients);
+		// Sends go to room participant ids, not player ids.
+		Assert.Equal (new[] { "participant-1" }, one.recipients);
+		Assert.Equal (new[] { "participant-1" }, rtm.SentPackages[2].recipients);
 		Assert.Equal ("go", ((MultiplayMessageBodyTypeString)BinarySerializer.Deserialize<MultiplayMessageProtocol.DataFormat> (one.bytes).body).s);
 		Assert.Equal (GP_RTM_PackageType.UNRELIABLE, all.type);
 		Assert.Equal (new[] { "participant-1" }, all.recipients);

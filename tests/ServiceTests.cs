@@ -43,7 +43,7 @@ public class ServiceTests {
 		Assert.Equal (1234, score);
 		gc.UnlockAchievement ("first");
 		gc.Disconnect ();
-		Assert.False (gc.IsConnected || gc.IsAuthenticated);
+		Assert.False (gc.IsConnected || gc.IsAuthenticated || gc.LocalPlayerInfo.IsConnected);
 		gc.UnlockAchievement ("second");
 		Assert.Equal (new[] { "first" }, GooglePlayManager.Instance.UnlockedAchievements);
 		gc.Init ();

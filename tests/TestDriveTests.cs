@@ -68,4 +68,16 @@ public class TestDriveTests {
 		Assert.True (car == null);
 		Assert.True (artifact.activeSelf);
 	}
+
+	// Without an "Artifact" there is no car, yet the scene gets under way and hides the loading screen.
+	[Fact]
+	public void TestDriveWithoutArtifact () {
+		GameObject loading = new GameObject ("LoadingPanel");
+		new GameObject ("UILoadingManager").AddComponent<UILoadingManager> ().panel = loading;
+		UI<Slider> (new GameObject ("Canvas"), "PlayerHealthBar").gameObject.AddComponent<UIPlayerHealthBar> ();
+		TryRunController run = new GameObject ("TryRunController").AddComponent<TryRunController> ();
+		EngineHost.Step (3);
+		Assert.Equal (TryRunController.STEP.INBATTLE, run.step);
+		Assert.False (loading.activeSelf);
+	}
 }

@@ -59,7 +59,7 @@ public class WWWManagerTests : IDisposable {
 		return result;
 	}
 
-	// A GET gives the text and headers; an HTTP error comes back in www.error.
+	// A GET gives the text and headers; an HTTP error or no answer comes back in www.error.
 	[Fact]
 	public void GetAndErrors () {
 		WWWManager manager = WWWManager.Instance;
@@ -73,6 +73,8 @@ public class WWWManagerTests : IDisposable {
 		Assert.StartsWith ("404", www.error);
 		Assert.False (manager.IsStatusCodeSuccess (www));
 		Assert.EndsWith ("\n" + www.error, manager.ResponseHeader (www));
+		server.Stop ();
+		Assert.False (manager.IsStatusCodeSuccess (Wait<WWW> (cb => manager.RequestGet (url + "text", cb))));
 	}
 
 	// User name and password go as a Basic header; a POST sends the form's fields.

@@ -25,7 +25,8 @@ namespace UnityEngine {
 				foreach (MonoBehaviour mb in fresh) {
 					if (!mb.m_Live || mb.m_Started) continue;
 					mb.m_Started = true;
-					MonoBehaviour.Send(mb, "Start", null);
+					// A Start that returns an IEnumerator runs as a coroutine.
+					if (MonoBehaviour.Send(mb, "Start", null) is System.Collections.IEnumerator routine) mb.StartCoroutine(routine);
 				}
 			}
 			Broadcast("FixedUpdate", null);

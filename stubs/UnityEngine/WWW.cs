@@ -58,7 +58,8 @@ namespace UnityEngine {
 					var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 					foreach (var h in response.Headers) headers[h.Key] = string.Join(", ", h.Value);
 					foreach (var h in response.Content.Headers) headers[h.Key] = string.Join(", ", h.Value);
-					headers["STATUS"] = ((int)response.StatusCode).ToString();
+					// The status line, as the engine keeps it.
+					headers["STATUS"] = "HTTP/" + response.Version + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
 					m_Bytes = await response.Content.ReadAsByteArrayAsync();
 					m_Headers = headers;
 					if (!response.IsSuccessStatusCode) m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
