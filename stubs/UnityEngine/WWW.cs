@@ -58,11 +58,12 @@ namespace UnityEngine {
 					var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 					foreach (var h in response.Headers) headers[h.Key] = string.Join(", ", h.Value);
 					foreach (var h in response.Content.Headers) headers[h.Key] = string.Join(", ", h.Value);
+					string status = (int)response.StatusCode + " " + response.ReasonPhrase;
 					// The status line, as the engine keeps it.
-					headers["STATUS"] = "HTTP/" + response.Version + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
+					headers["STATUS"] = "HTTP/" + response.Version + " " + status;
 					m_Bytes = await response.Content.ReadAsByteArrayAsync();
 					m_Headers = headers;
-					if (!response.IsSuccessStatusCode) m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
+					if (!response.IsSuccessStatusCode) m_Error = status;
 				}
 			} catch (Exception e) {
 				m_Error = e.Message;
