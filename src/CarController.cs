@@ -468,7 +468,7 @@ public class CarController : MonoBehaviour
         wheel.tireGraphic = model;
         
         // Sets collider radius by tire graphic bounds
-        Bounds bounds = (wheel.tireGraphic.GetComponent<Renderer>() as Renderer).bounds;
+        Bounds bounds = wheel.tireGraphic.GetComponent<Renderer>().bounds;
         float tempoX = bounds.size.x;
         float tempoY = bounds.size.y;
         float tempoZ = bounds.size.z;
@@ -646,8 +646,8 @@ public class CarController : MonoBehaviour
         // currentSpeed is always km/h, while MaxSpeed is in m_SpeedType units.
         float useingSpeed = Mathf.Min(expectingSpeed, currentSpeed);
         float f = Mathf.Abs(useingSpeed / MaxSpeed);
-        float upgearlimit = (1f / (float)NoOfGears) * (m_GearNum + 1);
-        float downgearlimit = (1f / (float)NoOfGears) * m_GearNum;
+        float upgearlimit = (1f / NoOfGears) * (m_GearNum + 1);
+        float downgearlimit = (1f / NoOfGears) * m_GearNum;
         if (m_GearNum > 0 && f < downgearlimit && !isChangingGear) {
             // StartCoroutine runs ChangingGear up to its first yield at once, so isChangingGear is
             // already true when the upshift check below runs. Only one change is queued at a time.
@@ -731,7 +731,7 @@ public class CarController : MonoBehaviour
         foreach (Wheel wheel in wheels) {
             // with this we check which wheel steer direction angle then we assign it to use
             if(wheel.steerWheel)
-                (wheel.collider as WheelCollider).steerAngle = m_SteerAngle;
+                wheel.collider.steerAngle = m_SteerAngle;
         }
 
         SteerHelper();

@@ -131,7 +131,7 @@ public class GameCentersManager : MonoSingleton<GameCentersManager>
 
     public void SubmitScore(long score, string leaderBoardId) {
         if( GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED )
-            SA_Singleton<GooglePlayManager>.Instance.SubmitScoreById(leaderBoardId, (long)score);
+            SA_Singleton<GooglePlayManager>.Instance.SubmitScoreById(leaderBoardId, score);
     }
 
     public void UnlockAchievement (string achievementId) {

@@ -26,9 +26,9 @@ public	class MultiplayMessageBodyTypePlayerStatus : ISerializable, IMultiplayMes
 
 	public	MultiplayMessageBodyTypePlayerStatus(SerializationInfo info, StreamingContext ctxt)
 	{
-		PlayerId	= (string)info.GetString("p");
-		HP			= (int)info.GetInt32("h");
-		Damage		= (int)info.GetInt32("d");
+		PlayerId	= info.GetString("p");
+		HP			= info.GetInt32("h");
+		Damage		= info.GetInt32("d");
 	}
 	
 	public	void GetObjectData(SerializationInfo info, StreamingContext ctxt)	
@@ -118,8 +118,8 @@ public	class MultiplayMessageBodyTypeRigidboyTransform : ISerializable, IMultipl
 		
 		ia = (Vector2)info.GetValue("ia",typeof(Vector2));
 		
-		st		= (int)info.GetInt32("st");
-		hp		= (int)info.GetInt32("h");
+		st		= info.GetInt32("st");
+		hp		= info.GetInt32("h");
 	}
 	
 	public	void GetObjectData(SerializationInfo info, StreamingContext ctxt)	
