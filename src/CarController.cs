@@ -702,9 +702,6 @@ public class CarController : MonoBehaviour
 		Quaternion rotation;
 		Vector3 position;
 		wheel.collider.GetWorldPose (out position, out rotation);
-		Quaternion oldRotation = wheel.tireGraphic.localRotation;
-		Vector3 offset = rotation * wheel.tireOffset;
-		Vector3 tireOffset = wheel.tireOffset;
 		wheel.tireGraphic.position = position;
 		wheel.tireGraphic.localPosition -= wheel.defaultRotation * wheel.tireCenter;
 		wheel.tireGraphic.rotation = rotation * wheel.defaultRotation;

@@ -27,8 +27,7 @@ public class CarTemplate : MonoBehaviour
 			// Parameters are parsed on first access and cached. Later reads reuse them until
 			// CalculateParameter(true) is called.
 			CalculateParameter ();
-			var rel = parameter.CostMoney;
-			return rel;
+			return parameter.CostMoney;
 		}
 	}
 	
@@ -37,8 +36,7 @@ public class CarTemplate : MonoBehaviour
 		get
 		{
 			CalculateParameter ();
-			var rel = parameter.CostGem;
-			return rel;
+			return parameter.CostGem;
 		}
 	}
 

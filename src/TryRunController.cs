@@ -130,8 +130,7 @@ public class TryRunController : MonoBehaviour {
 	}
 	
 	public void ResetCar () {
-		Vector3 pos = new Vector3 (0f, 0f, 0f);
-		pos = MonoInstance<BattleStartPositions>.Instance.positions[0].position;
+		Vector3 pos = MonoInstance<BattleStartPositions>.Instance.positions[0].position;
 		
 		PlaceCar(playerCar.transform, pos, Quaternion.identity);
 	}

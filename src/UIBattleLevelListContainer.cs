@@ -133,9 +133,7 @@ public class UIBattleLevelListContainer : MonoInstance<UIBattleLevelListContaine
 
     public void UpdateSceneNameText()
     {
-        string field = BattleSettings.Instance.battleField.ToString();
         string level = BattleSettings.Instance.sceneLevel.ToString();
-        // Only the level number is shown; the field name is read but not used.
         sceneNameText.text = LocalizationHelper.__("MISSION") + " " + level;
     }
 }

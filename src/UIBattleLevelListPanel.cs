@@ -69,7 +69,6 @@ public class UIBattleLevelListPanel : MonoBehaviour
         int levelIndex = 0;
         foreach (var campaign in BattleCampaignSettings.Instance.campaigns)
         {
-            UIBattleLevelItemPanel itemPanel = null;
             bool isCompleted = false;
 
             // 레벨은 증분
@@ -121,7 +120,6 @@ public class UIBattleLevelListPanel : MonoBehaviour
             // locked too.
             isPreviousEnemyCompleted = isCompleted;
             items.Add(itemPanelComponent);
-            itemPanel = itemPanelComponent;
             levelIndex ++;
         }
     }
