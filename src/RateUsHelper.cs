@@ -74,8 +74,7 @@ public class RateUsHelper
         if (status == RateUsStatus.REMIND)
         {
             // 1日
-            long reminderWaitingTime = 864000000000L;
-            // Ticks are 100 ns, so one day is 86,400 s × 10,000,000 = 864,000,000,000.
+            long reminderWaitingTime = TimeSpan.TicksPerDay;
             if (systemTime - lastRatedTime > reminderWaitingTime) return true;
             Debug.Log("time:" + (systemTime-lastRatedTime));
         }
