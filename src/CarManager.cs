@@ -50,7 +50,7 @@ public class CarManager : MonoBehaviour {
 	/// themselves with +=.
 	/// </summary>
 	public Action<Transform, StatusEvent> OnEventFired = 
-		(Transform Transform, StatusEvent StatusEvent) => {};
+		(Transform target, StatusEvent statusEvent) => {};
 	
 	public List<WeaponLauncher> WeaponLaunchers {
 		get {

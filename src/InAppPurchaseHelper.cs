@@ -134,17 +134,17 @@ public class InAppPurchaseHelper {
     }
 
     static void OnBillingProductPurchased(BillingResult result) {
-        InAppPurchaseResult roomResult = new InAppPurchaseResult();
-        roomResult.sku = result.purchase.SKU;
-        roomResult.receipt = result.purchase.signature;
-        roomResult.transactionId = result.purchase.orderId;
+        InAppPurchaseResult purchaseResult = new InAppPurchaseResult();
+        purchaseResult.sku = result.purchase.SKU;
+        purchaseResult.receipt = result.purchase.signature;
+        purchaseResult.transactionId = result.purchase.orderId;
 
         if (result.isSuccess) {
-            roomResult.isSuccess = true;
+            purchaseResult.isSuccess = true;
         } else {
-            roomResult.isSuccess = false;
+            purchaseResult.isSuccess = false;
         }
-        OnProductPurchased(roomResult);
+        OnProductPurchased(purchaseResult);
 
         Debug.Log("Purchased Responce: " + result.response.ToString() + " " + result.message );
     }

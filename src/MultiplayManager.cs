@@ -655,27 +655,27 @@ public class MultiplayManager : MonoSingleton<MultiplayManager>
 	private 	void 																OnPeerDeclined(string[] peerIds)
 	{
 		statusMessage = "OnPeerDeclined:";
-		foreach( string idx in peerIds )
+		foreach( string peerId in peerIds )
 		{
-			statusMessage += idx + ":";
+			statusMessage += peerId + ":";
 		}
 	}
 	
 	private 	void 																OnPeerInvitedToRoom(string[] peerIds)
 	{
 		statusMessage = "OnPeerInvitedToRoom:";
-		foreach( string idx in peerIds )
+		foreach( string peerId in peerIds )
 		{
-			statusMessage += idx + ":";
+			statusMessage += peerId + ":";
 		}
 	}
 	
 	private 	void 																OnPeerJoined(string[] peerIds)
 	{
 		statusMessage = "OnPeerJoined:";
-		foreach( string idx in peerIds )
+		foreach( string peerId in peerIds )
 		{
-			statusMessage += idx + ":";
+			statusMessage += peerId + ":";
 		}
 	}
 		
@@ -685,10 +685,10 @@ public class MultiplayManager : MonoSingleton<MultiplayManager>
 	private 	void 																OnPeerLeft(string[] peerIds)
 	{
 		statusMessage = "OnPeerLeft:";
-		foreach( string idx in peerIds )
+		foreach( string peerId in peerIds )
 		{
-			statusMessage += idx + ":";
-			GameCentersManager.PlayerInfo pInfo = FindParticipantByParticipantId( idx );
+			statusMessage += peerId + ":";
+			GameCentersManager.PlayerInfo pInfo = FindParticipantByParticipantId( peerId );
 			if( pInfo != null )
 			{
 				pInfo.IsConnected = false;
@@ -700,18 +700,18 @@ public class MultiplayManager : MonoSingleton<MultiplayManager>
 	private 	void 																OnPeersConnected(string[] peerIds)
 	{
 		statusMessage = "OnPeerConnected:";
-		foreach( string idx in peerIds )
+		foreach( string peerId in peerIds )
 		{
-			statusMessage += idx + ":";
+			statusMessage += peerId + ":";
 		}
 	}
 		
 	private 	void 																OnPeersDisconnected(string[] peerIds)
 	{
 		statusMessage = "OnPeerDisconnected:";
-		foreach( string idx in peerIds )
+		foreach( string peerId in peerIds )
 		{
-			statusMessage += idx + ":";
+			statusMessage += peerId + ":";
 		}
 	}
 

@@ -54,20 +54,20 @@ public class UIAlertManager : MonoSingleton<UIAlertManager>
     /// </summary>
     public void __(string body)
     {
-        string body2 = LocalizationHelper.__(body);
-        Create(body2);
+        string localizedBody = LocalizationHelper.__(body);
+        Create(localizedBody);
     }
 
     public void __(string body, System.Action yesAction)
     {
-        string body2 = LocalizationHelper.__(body);
-        Create(body2, yesAction);
+        string localizedBody = LocalizationHelper.__(body);
+        Create(localizedBody, yesAction);
     }
 
     public void __(string body, System.Action yesAction, System.Action noAction)
     {
-        string body2 = LocalizationHelper.__(body);
-        Create(body2, yesAction, noAction);
+        string localizedBody = LocalizationHelper.__(body);
+        Create(localizedBody, yesAction, noAction);
     }
 
     // 예 버튼과 함께 경고창 생성
