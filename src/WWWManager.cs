@@ -130,8 +130,8 @@ public class WWWManager : MonoSingleton<WWWManager>
     private IEnumerator _RequestGet(string url, string username, string password, Action<WWW> callback)
     {
         WWWForm wwwForm = new WWWForm();
-        // The form is used only for a fresh header dictionary. With null data at line 206 the
-        // request is a GET.
+        // The form is used only for a fresh header dictionary. With null data below the request
+        // is a GET.
         Dictionary<string, string> headers = wwwForm.headers;
 
 
